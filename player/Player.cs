@@ -139,10 +139,12 @@ public class Player
 			Engine.Release ();
 			break;
 		case "type":
-			Engine.Roots.SelectMany (Family).Select (go => go.GetComponent<InputField> ()).First (f => f != null).text = line.Trim ().Substring (4).Trim ();
+			foreach (InputField field in Engine.Roots.SelectMany (Family).Select (go => go.GetComponent<InputField> ()).Where (f => f != null)) {
+				field.text = line.Trim ().Substring (4).Trim ();
+			}
 			break;
 		case "ui":
-			GameObject.Find (words [1]).GetComponent<UIButton> ().onClick ();
+			GameObject.Find (words [1])?.GetComponent<UIButton> ()?.onClick ();
 			Engine.Frame ();
 			break;
 		case "load":
