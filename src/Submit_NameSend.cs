@@ -6,7 +6,7 @@ public class Submit_NameSend : MonoBehaviour {
 
 	bool submitf;
 
-	string name;
+	string playerName;
 
 	InputField nameIF;
 	Text yscoreT;
@@ -51,9 +51,9 @@ public class Submit_NameSend : MonoBehaviour {
 		if (!submitf) {
 			submitf = true;
 
-			name = nameIF.text;
+			playerName = nameIF.text;
 
-			rankQR.SaveRanking (name, Game_Main.timer, null);
+			rankQR.SaveRanking (playerName, Game_Main.timer, null);
 		}
 	
 	}
