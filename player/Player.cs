@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Player
 {
-	static readonly string glyphs = (string)typeof (CharParent).GetField ("_decode", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
+	static readonly string glyphs = (string)typeof (CharParent).GetField ("glyphTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
 
 	readonly TextWriter output;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class CharParent : MonoBehaviour
 {
-	static string _decode = " !\"#$%&'()*+,-./0123456789:;<=>?"+
+	static string glyphTable = " !\"#$%&'()*+,-./0123456789:;<=>?"+
 							"@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_"+
 							"`｡｢｣､･ｦｧｨｩｪｫｬｭｮｯ"+
 							"ｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏ"+
@@ -30,11 +30,11 @@ public class CharParent : MonoBehaviour
 				tGO.transform.localScale = new Vector3 (0.01f, 0.01f, 0.01f);
 			}
 
-			// The glyph number is the character's position in _decode; a character not in it gives
-			// -1.
-			int v = _decode.IndexOf (t);
-			CharChip TT = tGO.GetComponent<CharChip>();
-			TT.SetChar (v);
+			// The glyph number is the character's position in glyphTable; a character not in it
+			// gives -1.
+			int v = glyphTable.IndexOf (t);
+			CharChip tCC = tGO.GetComponent<CharChip>();
+			tCC.SetChar (v);
 			tGO.GetComponent<SpriteRenderer> ().color = new Color (tr, tg, tb, 1.0f);
 
 			i++;
