@@ -245,8 +245,8 @@ public class Game_Main : MonoBehaviour
 					// Turns the world point into a card cell using pixels = units x 100, scaled
 					// cards of 32x48 and the board offset. For example, at level 0, x = 0 gives (0
 					// + 64) / 2 / 32 = column 1.
-					j = (int)Mathf.Floor ((float)((tp.x*100f - ofsx*scale) / scale / 32f));
-					i = (int)Mathf.Floor ((float)((tp.y*100f - ofsy*scale) / scale / 48f));
+					j = (int)Mathf.Floor ((tp.x*100f - ofsx*scale) / scale / 32f);
+					i = (int)Mathf.Floor ((tp.y*100f - ofsy*scale) / scale / 48f);
 					if (0 <= j && j < cardw && 0 <= i && i < cardh && !cardf [i * cardw + j]) {
 						soundM.sePlay (3, 0.75f);
 						if (flipdx [0] == -1) {
