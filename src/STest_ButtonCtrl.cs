@@ -50,8 +50,8 @@ public class STest_ButtonCtrl : MonoBehaviour
         bgmtrack = 0;
         setrack = 0;
 
-        charPBGM.SetText("" + bgmtrack.ToString("D2"), 1, 1, 1);
-        charPSE.SetText("" + setrack.ToString("D2"), 1, 1, 1);
+        charPBGM.SetText(bgmtrack.ToString("D2"), 1, 1, 1);
+        charPSE.SetText(setrack.ToString("D2"), 1, 1, 1);
 
         pbn = -1;
         pbc = 105;
@@ -113,14 +113,14 @@ public class STest_ButtonCtrl : MonoBehaviour
                         // previous button adds 11 instead of subtracting 1, so the result never
                         // goes below 0.
                         bgmtrack = (bgmtrack + 1) % 12;
-                        charPBGM.SetText("" + bgmtrack.ToString("D2"), 1, 1, 1);
+                        charPBGM.SetText(bgmtrack.ToString("D2"), 1, 1, 1);
                     }
 
                     else if (col.gameObject.tag == "Button_BPrev")
                     {
 
                         bgmtrack = (bgmtrack + 11) % 12;
-                        charPBGM.SetText("" + bgmtrack.ToString("D2"), 1, 1, 1);
+                        charPBGM.SetText(bgmtrack.ToString("D2"), 1, 1, 1);
                     }
 
                     else if (col.gameObject.tag == "Button_BPlay")
@@ -147,14 +147,14 @@ public class STest_ButtonCtrl : MonoBehaviour
                         // Six SE slots map straight to clip indexes 0 to 5, and stepping back adds
                         // 5 so the value stays in range.
                         setrack = (setrack + 1) % 6;
-                        charPSE.SetText("" + setrack.ToString("D2"), 1, 1, 1);
+                        charPSE.SetText(setrack.ToString("D2"), 1, 1, 1);
                     }
 
                     else if (col.gameObject.tag == "Button_SPrev")
                     {
 
                         setrack = (setrack + 5) % 6;
-                        charPSE.SetText("" + setrack.ToString("D2"), 1, 1, 1);
+                        charPSE.SetText(setrack.ToString("D2"), 1, 1, 1);
                     }
 
                     else if (col.gameObject.tag == "Button_SPlay")
