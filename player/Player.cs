@@ -24,7 +24,7 @@ public class Player
 		FadeChange.isFadeOut = false;
 		Prefab<BGChip> ("Prefabs/BGChip");
 		Prefab<CharChip> ("Prefabs/CharChip");
-		for (int i = 0; i < 128; i++) {
+		for (int i = 0; i < glyphs.Length; i++) {
 			Engine.AddResource ("Images/font_" + i, new Sprite { name = "font_" + i });
 		}
 		for (int i = 0; i < 242; i++) {
@@ -217,10 +217,10 @@ public class Player
 			SoundManager sm = Make ("SoundManager", 0, 0).AddComponent<SoundManager> ();
 			sm.bgmSource = sm.gameObject.AddComponent<AudioSource> ();
 			sm.seSource = sm.gameObject.AddComponent<AudioSource> ();
-			for (int i = 0; i < 11; i++) {
+			for (int i = 0; i < sm.bgmtrack.Length; i++) {
 				sm.bgmtrack [i] = new AudioClip { name = "bgm_" + i };
 			}
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < sm.setrack.Length; i++) {
 				sm.setrack [i] = new AudioClip { name = "se_" + i };
 			}
 		}
