@@ -47,7 +47,7 @@ public class Player
 			Common (false);
 			Make ("CharParent_LSelNC", -0.52f, 1.8f).AddComponent<CharParent> ();
 			string[] tags = { "Button_Start", "Button_Ranking", "Button_STest", "Button_BNext", "Button_BPrev", "Button_BPlay", "Button_SNext", "Button_SPrev" };
-			for (int i = 0; i < 8; i++) {
+			for (int i = 0; i < tags.Length; i++) {
 				Button ("Button_" + i, tags [i], -0.6f + 1.2f * (i % 2), 0.9f - 0.6f * (i / 2), 1.0f, 0.5f);
 			}
 			Button ("Button_OK", "Button_OK", 0, -1.8f, 1.0f, 0.5f);
@@ -89,7 +89,7 @@ public class Player
 			Make ("CharParent_SENC", -1.0f, -0.4f).AddComponent<CharParent> ();
 			Make ("CharParent_SETrack", -0.08f, -0.4f).AddComponent<CharParent> ();
 			string[] tags = { "Button_BPrev", "Button_BPlay", "Button_BNext", "Button_SPrev", "Button_SPlay", "Button_SNext" };
-			for (int i = 0; i < 6; i++) {
+			for (int i = 0; i < tags.Length; i++) {
 				Button (tags [i], tags [i], -0.7f + 0.7f * (i % 3), 0.4f - 1.2f * (i / 3), 0.5f, 0.3f);
 			}
 			Button ("Button_OK", "Button_OK", 0, -1.8f, 1.0f, 0.5f);
